@@ -58,7 +58,8 @@ public class AppController : Singleton<AppController>
 
     public void GoToPhotoMode()
     {
-
+        deviceCameraController.StartCamera();
+        uiManager.SwitchToTakeAPhotoPanel();
     }
 
     public GalleryImage[] GetImagesForWord(string word)
@@ -116,6 +117,7 @@ public class AppController : Singleton<AppController>
     public void DeletePicture(GalleryImage galleryImage)
     {
         fileIndex.RemoveImage(galleryImage.word, galleryImage.label);
+        fileIndex.Save();
         uiManager.RefreshGallery();
         uiManager.ShowGallery();
     }

@@ -260,6 +260,7 @@ public class DeviceCameraController : MonoBehaviour
             // Updates both the in-memory picture and its index entry, found by word and label.
             picture.description = detailTextDescription.text;
             Singleton<AppController>.Instance.fileIndex.UpdateImageDescription(picture.word, picture.label, detailTextDescription.text);            
+            Singleton<AppController>.Instance.fileIndex.Save();
         }
         catch (Exception e)
         {

@@ -34,6 +34,7 @@ public class UIWordController : MonoBehaviour
         for (int i = 0; i < pictures.Length; i++) {
             if ((float) i / (float) columnCount == (i / columnCount)) {
                 currentRowBlock = GameObject.Instantiate(GalleryPictureBlockPrefab);
+                pictureBlocks.Add(currentRowBlock);
                 currentRowBlock.transform.SetParent(this.GalleryPictureBlockContainer, false);
                 currentRowBlock.transform.localScale = Vector3.one;
             }
@@ -54,5 +55,6 @@ public class UIWordController : MonoBehaviour
             Destroy(pictureBlocks[i].gameObject);
         }
         pictureBlocks.Clear();
+        pictureInstances.Clear();
     }
 }
