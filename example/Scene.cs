@@ -182,7 +182,7 @@ public static class Scene
         }
         MonoBehaviour[] targets = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.GetType() == type).ToArray();
         int place = 0;
-        if (type == typeof(UIGalleryPicture) && !int.TryParse(argument, out place) || place >= targets.Length)
+        if ((type == typeof(UIGalleryPicture) && !int.TryParse(argument, out place)) || place >= targets.Length)
         {
             return false;
         }
