@@ -86,10 +86,6 @@ namespace UnityEngine
                 gameObject.transform.SetParent(null);
                 gameObject.LeaveScene();
             }
-            else if (obj is Component component)
-            {
-                component.gameObject.components.Remove(component);
-            }
         }
 
         public static T FindObjectOfType<T>() where T : Object
