@@ -58,6 +58,7 @@ public class GalleryBlockController : MonoBehaviour
                     newPicture.transform.SetParent(pictureBlock.transform, false);
                     newPicture.transform.localScale = Vector3.one;
                     newPicture.SetWordPicture(images[j]);                    
+                    pictureInstances.Add(newPicture);
                     currentImageCount++;
                 }
             }
@@ -66,6 +67,12 @@ public class GalleryBlockController : MonoBehaviour
 
     public void ClearWordList()
     {
+        // The textures were loaded for this block alone; each picture destroys its own sprite.
+        foreach (UIGalleryPicture picture in pictureInstances)
+        {
+            Destroy(picture.thumbnail.sprite.texture);
+        }
+        pictureInstances.Clear();
         foreach (Transform child in wordsContainer)
         {
             Destroy(child.gameObject);

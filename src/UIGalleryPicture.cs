@@ -30,6 +30,11 @@ public class UIGalleryPicture : MonoBehaviour
         label.color = category.color;
     }
 
+    void OnDestroy()
+    {
+        Destroy(sprite);
+    }
+
     public void StartGalleryEditMode()
     {
         Singleton<AppController>.Instance.ShowPictureInGalleryEditMode(galleryImage);

@@ -178,6 +178,12 @@ public class JobTests : IDisposable
         Tap("UIManagerStartscreen.HideFullScreenImage");
         Assert.False(Ui.FullScreenImage.gameObject.activeSelf);
 
+        Sprite before = thumbnail.sprite;
+        Ui.RefreshGallery();
+        Assert.False((bool)before);
+        Assert.False((bool)before.texture);
+        Assert.True((bool)Object.FindObjectsOfType<UIGalleryPicture>()[0].thumbnail.sprite.texture);
+
         foreach ((string toggle, GameObject hint, Button button) in new[]
         {
             ("ToogleCategoryHint", Ui.CategoryHint, Ui.infoButtonCategory),

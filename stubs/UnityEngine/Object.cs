@@ -3,6 +3,8 @@
  * scene and leaves it when destroyed; Find looks only at objects that are active in the hierarchy.
  * Instantiate copies a whole GameObject with its children and the public fields of its components,
  * and points fields into the copied hierarchy at the copies, as Unity does for prefabs.
+ * Destroy sends OnDestroy to the behaviours of a GameObject and its children; a destroyed object
+ * counts as false, as in Unity.
  */
 using System;
 using System.Collections;
@@ -15,6 +17,13 @@ namespace UnityEngine
     public class Object
     {
         public string name;
+
+        private bool destroyed;
+
+        public static implicit operator bool(Object obj)
+        {
+            return obj != null && !obj.destroyed;
+        }
 
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -85,6 +94,10 @@ namespace UnityEngine
             {
                 gameObject.transform.SetParent(null);
                 gameObject.LeaveScene();
+            }
+            if (obj != null)
+            {
+                obj.destroyed = true;
             }
         }
 
@@ -163,6 +176,11 @@ namespace UnityEngine
         internal void LeaveScene()
         {
             scene.Remove(this);
+            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>())
+            {
+                MethodInfo method = behaviour.GetType().GetMethod("OnDestroy", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
+            }
             foreach (Transform child in transform)
             {
                 child.gameObject.LeaveScene();
