@@ -185,7 +185,8 @@ public class DeviceCameraController : MonoBehaviour
     public void CaptureCurrentFrame()
     {
         // Copies the current frame into a texture of the same size; Apply uploads the pixels for
-        // the sprite ShowDetailScreen builds.
+        // the sprite ShowDetailScreen builds. The previous capture is no longer shown or saved.
+        Destroy(capturedFrame);
         capturedFrame = new Texture2D(webcamTexture.width, webcamTexture.height);
         Color[] pixels = webcamTexture.GetPixels();
         if ( pixels != null && pixels.Length > 0)
@@ -273,6 +274,7 @@ public class DeviceCameraController : MonoBehaviour
     {
         detailTextDescription.text = string.Empty;
 
+        Destroy(detailImageThumbnailSource);
         detailImageThumbnailSource = Sprite.Create(capturedFrame, new Rect(0f, 0f, capturedFrame.width, capturedFrame.height), new Vector2(0.5f, 0.5f));
         detailImageThumbnail.sprite = detailImageThumbnailSource;
         detailScreen.alpha = 1;
@@ -284,6 +286,7 @@ public class DeviceCameraController : MonoBehaviour
     {
         // Stored so a later SavePhoto, RedoPhoto or DeleteSelectedPhoto acts on this picture.
         currentEditGalleryImage = picture;
+        Destroy(detailImageThumbnailSource);
         detailImageThumbnailSource = Sprite.Create(picture.image, new Rect(0f, 0f, picture.image.width, picture.image.height), new Vector2(0.5f, 0.5f));
         detailImageThumbnail.sprite = detailImageThumbnailSource;
         Singleton<AppController>.Instance.uiManager.SetEditScreenCategory(picture.categoryIndex, picture.wordIndex);
