@@ -100,10 +100,10 @@ public class AppController : Singleton<AppController>
     {
         // Counts words with at least one photo. The index is read by position, so it must list
         // categories in the same order as wordCategories.
-        return fileIndex.GetCountForCateogryByIndex(index);
+        return fileIndex.GetCountForCategoryByIndex(index);
     }
 
-    public void PrepairDeletePicture(GalleryImage galleryImage)
+    public void PrepareDeletePicture(GalleryImage galleryImage)
     {
         selectedImageForDelete = galleryImage;
         uiManager.ShowDeletePictureOverlay();        

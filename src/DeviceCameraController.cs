@@ -160,7 +160,7 @@ public class DeviceCameraController : MonoBehaviour
 
     public void DeleteSelectedPhoto()
     {
-        Singleton<AppController>.Instance.PrepairDeletePicture(currentEditGalleryImage);        
+        Singleton<AppController>.Instance.PrepareDeletePicture(currentEditGalleryImage);        
         Singleton<AppController>.Instance.uiManager.ShowDeletePictureOverlay();
     }
 

@@ -60,10 +60,10 @@ public class GalleryIndex
         {
             // Only categories is copied over, because Load fills this existing instance instead of
             // returning the parsed one.
-            GalleryIndex r = JsonUtility.FromJson<GalleryIndex>(File.ReadAllText(path));
-            if (r != null)
+            GalleryIndex loadedIndex = JsonUtility.FromJson<GalleryIndex>(File.ReadAllText(path));
+            if (loadedIndex != null)
             {
-                categories = r.categories;                
+                categories = loadedIndex.categories;                
             }
         }
         else
@@ -227,7 +227,7 @@ public class GalleryIndex
     /// Counts words that have photos, not photos: five words, of which two hold three and one
     /// photos, gives 2.
     /// </summary>
-    public int GetCountForCateogryByIndex(int categoryIndex)
+    public int GetCountForCategoryByIndex(int categoryIndex)
     {
         int count = 0;
         for (int j = 0; j < categories[categoryIndex].words.Length; j++)

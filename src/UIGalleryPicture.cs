@@ -42,6 +42,6 @@ public class UIGalleryPicture : MonoBehaviour
 
     public void DeletePicture()
     {
-        Singleton<AppController>.Instance.PrepairDeletePicture(galleryImage);        
+        Singleton<AppController>.Instance.PrepareDeletePicture(galleryImage);        
     }
 }

@@ -119,23 +119,23 @@ public class UIManagerStartscreen : MonoBehaviour
         }
 
         if (panelIndex == 4) {
-            Vector2 posAux = galleryScrollrectContent.anchoredPosition;
-            if (posAux != lastGalleryContentPosition) {
+            Vector2 contentPosition = galleryScrollrectContent.anchoredPosition;
+            if (contentPosition != lastGalleryContentPosition) {
                 RectTransform rt;
                 float sectionEndY = 0;
-                bool bcSet = false;
-                for (int e = 0; e < galleryBlocks.Length; e++ ) {
-                    rt = galleryBlocks[e].GetComponent<RectTransform>();
-                    if (galleryBlocks[e].gameObject.activeSelf) {
+                bool backgroundColorSet = false;
+                for (int i = 0; i < galleryBlocks.Length; i++ ) {
+                    rt = galleryBlocks[i].GetComponent<RectTransform>();
+                    if (galleryBlocks[i].gameObject.activeSelf) {
                         sectionEndY = Mathf.Abs(rt.anchoredPosition.y) + rt.sizeDelta.y;
-                        if (!bcSet && posAux.y < sectionEndY) {
-                            WordCategory word = AppController.Instance.GetWordCategory(e);
-                            SetGalleryViewBaseColor(word.color);
-                            bcSet = true;
+                        if (!backgroundColorSet && contentPosition.y < sectionEndY) {
+                            WordCategory category = AppController.Instance.GetWordCategory(i);
+                            SetGalleryViewBaseColor(category.color);
+                            backgroundColorSet = true;
                         }
                     }
                 }
-                lastGalleryContentPosition = posAux;
+                lastGalleryContentPosition = contentPosition;
             }
 
             
@@ -273,15 +273,15 @@ public class UIManagerStartscreen : MonoBehaviour
         // refresh Data model
         AppController.Instance.SetCurrentSelectedCategory(index);
         currentWordCategory = AppController.Instance.GetWordCategory(index);
-        int randomWordIdnex = currentWordCategory.GetRandomWordIndex();
-        AppController.Instance.SetCurrentSelectedWord(randomWordIdnex);
+        int randomWordIndex = currentWordCategory.GetRandomWordIndex();
+        AppController.Instance.SetCurrentSelectedWord(randomWordIndex);
 
         CategoryPanelBackground.color = currentWordCategory.color;
         EditScreenPanelBackground.color = currentWordCategory.color;
         // current chosen word for the edit panel
-        EditScreenQuestionLabel.text = currentWordCategory.GetWordByIndex(randomWordIdnex).ToUpper();
+        EditScreenQuestionLabel.text = currentWordCategory.GetWordByIndex(randomWordIndex).ToUpper();
         // Headline "ready for #word"
-        CategoryCurrentWordLabel.text = currentWordCategory.GetWordByIndex(randomWordIdnex).ToUpper();
+        CategoryCurrentWordLabel.text = currentWordCategory.GetWordByIndex(randomWordIndex).ToUpper();
 
         // refresh this category object
         uiCatrogrieObjects[index].SetCount(AppController.Instance.GetCountForCategory(index), currentWordCategory.GetMaxCount());
@@ -363,17 +363,17 @@ public class UIManagerStartscreen : MonoBehaviour
 
     public void ToogleGalleryHint() {
         ChangeInfoButtonIcon(infoButtonGallery.GetComponentInChildren<Image>(), !GalleryHint.activeSelf);
-        ChangeGameObjectSelfActiv(GalleryHint, !GalleryHint.activeSelf);
+        ChangeGameObjectSelfActive(GalleryHint, !GalleryHint.activeSelf);
     }
 
     public void ToogleEditHint() {
         ChangeInfoButtonIcon(infoButtonEditMode.GetComponentInChildren<Image>(), !EditHint.activeSelf);
-        ChangeGameObjectSelfActiv(EditHint, !EditHint.activeSelf);
+        ChangeGameObjectSelfActive(EditHint, !EditHint.activeSelf);
     }
 
     public void ToogleCategoryHint() {
         ChangeInfoButtonIcon(infoButtonCategory.GetComponentInChildren<Image>(), !CategoryHint.activeSelf);
-        ChangeGameObjectSelfActiv(CategoryHint, !CategoryHint.activeSelf);
+        ChangeGameObjectSelfActive(CategoryHint, !CategoryHint.activeSelf);
     }
 
     private void ChangeInfoButtonIcon(Image icon, bool status) {
@@ -404,11 +404,11 @@ public class UIManagerStartscreen : MonoBehaviour
 
     public void ShowMissionInfo(int count) {
         int pictureCount = count;
-        int ppCount = 15;
-        int remainingCount = ppCount - pictureCount;
-        bool show = pictureCount < ppCount;
+        int requiredWordCount = 15;
+        int remainingCount = requiredWordCount - pictureCount;
+        bool show = pictureCount < requiredWordCount;
         if (show) {
-            missionInfoBasicLabel.GetComponent<Text>().text = string.Format(missionInfoBasicText, pictureCount, ppCount, remainingCount);   
+            missionInfoBasicLabel.GetComponent<Text>().text = string.Format(missionInfoBasicText, pictureCount, requiredWordCount, remainingCount);   
         }
         missionInfoBasicLabel.SetActive(show);
         missionInfoDoneLabel.SetActive(!show);
@@ -420,7 +420,7 @@ public class UIManagerStartscreen : MonoBehaviour
         canvasGroup.blocksRaycasts = status;
     }
 
-    private void ChangeGameObjectSelfActiv(GameObject theGameObject, bool status) {
+    private void ChangeGameObjectSelfActive(GameObject theGameObject, bool status) {
         theGameObject.SetActive(status);
     }
 }
