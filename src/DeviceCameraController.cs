@@ -92,15 +92,14 @@ public class DeviceCameraController : MonoBehaviour
     void SetupCamera()
     {
         int orient = -webcamTexture.videoRotationAngle;
-        int ori = orient;
-        if (webcamTexture.videoVerticallyMirrored) ori += 180;
+        if (webcamTexture.videoVerticallyMirrored) orient += 180;
 
-        previewScreen.transform.localEulerAngles = new Vector3(0, 0, ori);
+        previewScreen.transform.localEulerAngles = new Vector3(0, 0, orient);
 
         // Width over height, e.g. 1280 by 720 gives 1.78, so the preview keeps the camera's
         // proportions.
         float videoRatio = (float)webcamTexture.width /
-                           (float)webcamTexture.height;
+                           webcamTexture.height;
 
         previewScreen.GetComponent<AspectRatioFitter>().aspectRatio = videoRatio;
 
@@ -194,7 +193,6 @@ public class DeviceCameraController : MonoBehaviour
             capturedFrame.SetPixels(pixels);
             capturedFrame.Apply();
         }
-        pixels = null;
 
         StopCamera();        
         ShowDetailScreen();
@@ -221,14 +219,14 @@ public class DeviceCameraController : MonoBehaviour
             if (!Directory.Exists(mainFolderPath))
             {
                 // Try to create the directory.
-                DirectoryInfo dirInfo = Directory.CreateDirectory(mainFolderPath);
+                Directory.CreateDirectory(mainFolderPath);
                 Debug.Log(string.Format("The directory was created successfully at {0}.", Directory.GetCreationTime(mainFolderPath)));
             }
 
             if (!Directory.Exists(wordFolderPath))
             {
                 // Try to create the directory.
-                DirectoryInfo dirInfo = Directory.CreateDirectory(wordFolderPath);
+                Directory.CreateDirectory(wordFolderPath);
                 Debug.Log(string.Format("The directory was created successfully at {0}.", Directory.GetCreationTime(mainFolderPath)));
             }
 

@@ -22,7 +22,6 @@ public class GalleryBlockController : MonoBehaviour
 
     public void SetWordPictures(WordCategory category)
     {
-        string categoryName = category.folderName;
         string[] wordFolders = category.GetWordFolders();
         string[] words = category.GetWords();
         ClearWordList();

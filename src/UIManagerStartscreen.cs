@@ -402,8 +402,7 @@ public class UIManagerStartscreen : MonoBehaviour
         ChangeCanvasGroupVisibility(DeletePictureOverlay, false);
     }
 
-    public void ShowMissionInfo(int count) {
-        int pictureCount = count;
+    public void ShowMissionInfo(int pictureCount) {
         int requiredWordCount = 15;
         int remainingCount = requiredWordCount - pictureCount;
         bool show = pictureCount < requiredWordCount;
