@@ -1,6 +1,6 @@
 /*
- * One test a job, each driven through the example's scene as a user would: taps, typing and keys,
- * with a fresh data folder and two camera images that the test writes.
+ * One test for each thing the app does, each driven through the example's scene as a user would:
+ * taps, typing and keys, with a fresh data folder and two camera images that the test writes.
  */
 using System;
 using System.IO;
@@ -12,14 +12,14 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests : IDisposable
+public class AppTests : IDisposable
 {
-    readonly string root = Directory.CreateTempSubdirectory("jobs").FullName;
+    readonly string root = Directory.CreateTempSubdirectory("app").FullName;
     readonly string data;
     readonly string front;
     readonly string back;
 
-    public JobTests()
+    public AppTests()
     {
         data = Directory.CreateDirectory(Path.Combine(root, "data")).FullName;
         front = CameraImage("front.png", 160, 120);
